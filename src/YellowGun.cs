@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Fire1 press launches a sphere, a second press stops it, release sets its size; Fire2 destroys
