@@ -110,6 +110,7 @@ public class GameController : MonoBehaviour {
 				Cursor.lockState = CursorLockMode.Confined;
 				Cursor.visible = false;
 				AudioListener.pause = false;
+				player.GetComponentInChildren<MouseLook> ().enabled = true;
 
 				if (isGunAvailable) {
 						gun.GetComponent<Gun> ().canShoot = true;

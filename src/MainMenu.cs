@@ -154,6 +154,7 @@ public class MainMenu : MonoBehaviour {
 										inverted = false;
 								else
 										inverted = true;
+								subtitles = PlayerPrefs.GetInt("subtitles") == 1;
 								masterMixer.GetFloat ("mscVol", out mscVol);
 								masterMixer.GetFloat ("sfxVol", out sfxVol);
 
@@ -470,9 +471,7 @@ public class MainMenu : MonoBehaviour {
 												}
 										}
 										
-										// Chapter 13 is shown by the tft_core02 flag, not
-										// tft_core03.
-										if (PlayerPrefs.GetInt ("tft_core02") == 1)
+										if (PlayerPrefs.GetInt ("tft_core03") == 1)
 										{
 												if (GUI.Button (new Rect (29 * x, 28 * y, 7 * x, 2 * y), "13 - The Machine", menuSkin.customStyles [0]))
 												{
