@@ -56,7 +56,7 @@ public static class Scenes {
 		Sound (machine, "machine_voice", 20).Play ();
 
 		// Along the corridor.
-		if (gun) Trigger ("GunActivator", 0, 6, 3, 1).AddComponent<GunActivator> ().activate = true;
+		if (gun) Trigger ("GunActivator", 0, 3, 4, 1).AddComponent<GunActivator> ().activate = true;
 		Trigger ("Checkpoint", 0, 6, 4, 1).AddComponent<Checkpoint> ().skin = Skin (0);
 		DialogueEvent dialogue = Trigger ("DialogueEvent", 0, 9, 4, 1).AddComponent<DialogueEvent> ();
 		dialogue.speakers = dialogue.gameObject.AddComponent<AudioSource> ();
@@ -120,8 +120,10 @@ public static class Scenes {
 			encounter.cutsceneObjects = Cutscene ();
 		}
 
-		// z 62: the sphere redirector to the right, sending spheres on along the level.
-		Trigger ("SphereRedirector", 7, 62, 2, 2).AddComponent<SphereRedirector> ();
+		// z 62: the sphere redirector to the right, sending spheres up.
+		GameObject redirector = Trigger ("SphereRedirector", 7, 62, 2, 2);
+		redirector.transform.rotation = Quaternion.Euler (-90, 0, 0);
+		redirector.AddComponent<SphereRedirector> ();
 	}
 
 	static void Opening () {
@@ -161,7 +163,10 @@ public static class Scenes {
 		GameObject cam = Child (player, "PlayerCamera", new Vector3 (0, 0.95f, 0));
 		cam.tag = Tag.MainCamera;
 		cam.AddComponent<Camera> ();
-		cam.AddComponent<MouseLook> ().ratioZoomSpeed = 0.2f;
+		MouseLook look = cam.AddComponent<MouseLook> ();
+		look.ratioZoomSpeed = 0.2f;
+		look.currentTargetCameraAngle = 30;
+		look.currentTargetGunAngle = 20;
 		cam.AddComponent<PauseMenu> ().inGameMenu = Skin (2);
 		cam.AddComponent<SubtitleController> ().subSkin = Skin (0);
 		walker.LookTransform = cam.transform;
