@@ -9,8 +9,14 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name;
+		string objectName;
 		internal bool destroyed;
+
+		// A component is named after its GameObject.
+		public string name {
+			get { return this is Component c ? c.gameObject.name : objectName; }
+			set { objectName = value; }
+		}
 
 		// A destroyed object compares equal to null, as the scripts' null checks expect.
 		static bool Gone (Object o) { return (object)o == null || o.destroyed; }
