@@ -125,8 +125,8 @@ public class HealthManager : MonoBehaviour
 		yield return new WaitForSeconds (2.5f);
 		gw.isRespawning = false;
 		gw.useGravity = true;
-		if (gun != null && gunCanShoot) {
-			gun.GetComponent<Gun> ().canShoot = true;
+		if (gun != null) {
+			gun.GetComponent<Gun> ().canShoot = gunCanShoot;
 		}
 		Destroy (p.gameObject);
 		Camera.main.gameObject.GetComponent<PauseMenu>().canPause = true;
