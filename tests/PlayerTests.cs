@@ -31,6 +31,10 @@ public class PlayerTests : Play {
 			GameController.instance.SpawnPlayer ();
 			Gun gun = Get<Gun> ("Gun");
 			Assert.Equal ((true, level == 3, level == 3, true), (gun.greenAvail, gun.yellowAvail, gun.redAvail, gun.canShoot));
+			// Yellow spheres only where yellow is unlocked.
+			Run ("wait 0.02", "press Fire1", "wait 0.1");
+			Assert.Equal (level == 3, Engine.Find ("GravitySphere") != null);
+			Run ("press Fire2");
 		}
 	}
 
