@@ -66,7 +66,10 @@ public static class Program {
 				return Show ();
 			case "where":
 				GameObject go = Engine.Find (rest);
-				return go == null ? "no " + rest : rest + " at " + go.transform.position + " rotation " + go.transform.rotation + (go.activeInHierarchy ? " active" : " inactive");
+				if (go == null) return "no " + rest;
+				// The last material carries a state colour, as on crates and the cube receptor.
+				Renderer look = go.GetComponent<Renderer> ();
+				return rest + " at " + go.transform.position + " rotation " + go.transform.rotation + (go.activeInHierarchy ? " active" : " inactive") + (look == null ? "" : ", colour " + look.materials.Last ().color);
 			}
 		} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { }
 		return "unknown command: " + line.Trim ();
