@@ -158,7 +158,7 @@ namespace UnityEngine
 		internal bool awoken;
 
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T> (); }
 		public T GetComponentInChildren<T> () where T : Component { return gameObject.GetComponentInChildren<T> (); }
