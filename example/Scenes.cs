@@ -133,8 +133,9 @@ public static class Scenes {
 		cam.GetComponent<SubtitleController> ().subSkin = Skin (0);
 		cam.AddComponent<AudioSource> ();
 		Anim (cam, 9, "animation_opening");
-		Make ("FadeOutPlane", 0, 2, -2.5f).transform.parent = cam.transform;
-		cam.transform.FindChild ("FadeOutPlane").gameObject.AddComponent<Renderer> ();
+		GameObject plane = Make ("FadeOutPlane", 0, 2, -2.5f);
+		plane.transform.parent = cam.transform;
+		plane.AddComponent<Renderer> ();
 		opening.crowd = Clip ("crowd", 10);
 		GameObject bg = Make ("BGSound", 0, 2, 0);
 		Sound (bg, "bg_hum", 60);

@@ -3,8 +3,6 @@ using Xunit;
 
 public class LevelTests : Play {
 
-	int Count (string line) { return heard.FindAll (l => l == line).Count; }
-
 	[Fact]
 	public void CheckpointSavesOnlyOnTheFirstEntryAndAnnouncesItForTwoSeconds () {
 		Chapter (2);
