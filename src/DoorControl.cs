@@ -8,17 +8,29 @@ public class DoorControl : MonoBehaviour {
 	public AudioClip lockedSound;
 	bool isOpened;
 	public bool canOpen = true;
+	bool actionPressed;
+	bool actionSeen;
 	
 	// Use this for initialization
 	void Start () {
 		isOpened = false;
 	}
 
+	void Update () {
+		// A press is kept until a physics step sees it: OnTriggerStay runs only in physics
+		// steps, and a rendered frame can pass with none.
+		actionPressed = actionPressed || Input.GetButtonDown ("Action");
+	}
+
+	void FixedUpdate () {
+		actionSeen = actionPressed;
+		actionPressed = false;
+	}
 
 	void OnTriggerStay(Collider col){
 		// Input is ignored while any door animation plays, so a toggle cannot interrupt the
 		// previous one.
-		if ((Input.GetButtonDown ("Action"))&&(col.tag == Tag.Player)&&(!GetComponent<Animation>().isPlaying)){
+		if ((actionSeen)&&(col.tag == Tag.Player)&&(!GetComponent<Animation>().isPlaying)){
 			if (canOpen) {
 				if (isOpened){
 					GetComponent<Animation>().Play("_animDoorClose");

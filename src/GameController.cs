@@ -21,6 +21,7 @@ public class GameController : MonoBehaviour {
 		public Vector3 g;
 		GameObject player;
 		GameObject gun;
+		bool gunCouldShoot;
 
 		public bool isGunAvailable;
 
@@ -92,14 +93,15 @@ public class GameController : MonoBehaviour {
 		}
 
 		public void GamePause () {
-				// gun is only assigned in SpawnPlayer; pausing before a spawn would dereference
-				// null.
-				if (isGunAvailable)
+				// gun and player are only assigned in SpawnPlayer, so a cutscene before any spawn
+				// has neither. The gun's canShoot is kept for GameUnpause.
+				if (isGunAvailable && gun != null) {
+						gunCouldShoot = gun.GetComponent<Gun> ().canShoot;
 						gun.GetComponent<Gun> ().canShoot = false;
+				}
 				Time.timeScale = 0f;
-				// player is only set by SpawnPlayer, so pausing during a cutscene before any spawn
-				// fails here.
-				player.GetComponentInChildren<MouseLook> ().enabled = false;
+				if (player != null)
+						player.GetComponentInChildren<MouseLook> ().enabled = false;
 				Cursor.lockState = CursorLockMode.Confined;
 				Cursor.visible = true;
 				AudioListener.pause = true;
@@ -110,11 +112,14 @@ public class GameController : MonoBehaviour {
 				Cursor.lockState = CursorLockMode.Confined;
 				Cursor.visible = false;
 				AudioListener.pause = false;
-				player.GetComponentInChildren<MouseLook> ().enabled = true;
+				if (player != null)
+						player.GetComponentInChildren<MouseLook> ().enabled = true;
 
-				if (isGunAvailable) {
-						gun.GetComponent<Gun> ().canShoot = true;
-
+				// Shooting comes back only as GamePause found it, and only once, so a respawn's
+				// unpause grants none.
+				if (isGunAvailable && gun != null) {
+						gun.GetComponent<Gun> ().canShoot = gunCouldShoot;
+						gunCouldShoot = false;
 				}
 		}
 

@@ -82,8 +82,9 @@ public class GravityWalker : MonoBehaviour
 		grounded = Physics.Raycast (transform.position, Gravity.normalized, GroundHeight);
 
 		if (isRespawning) {
-			// This scales the speed Update set, for example 4 to 0.4.
-			Velocity *= 0.1f;
+			// A tenth of the walking or running speed, for example 4 to 0.4, worked out afresh so
+			// several steps between Updates do not shrink it further.
+			Velocity = (Input.GetButton ("Sprint") ? runningSpeed : normalSpeed) * 0.1f;
 		}
 
 		//Rotate the player towards the new upward vector (the result of the gravity plus the forward vector of the character).

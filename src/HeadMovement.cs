@@ -10,6 +10,7 @@ public class HeadMovement : MonoBehaviour
 		// This point is one unit in front of the starting head pose. The head turns back to it
 		// once the player leaves.
 		originalPosition = lestradeHead.transform.position + lestradeHead.transform.forward;
+		target = originalPosition;
 	}
 
 	void LateUpdate(){

@@ -8,6 +8,7 @@ public class HealthManager : MonoBehaviour
 	GameObject dG;
 	GameObject gun;
 	bool isDead;
+	bool isRespawning;
 
 	void Start(){
 		isDead = false;
@@ -98,6 +99,9 @@ public class HealthManager : MonoBehaviour
 	}
 
 	IEnumerator RespawnPlayer(){
+		// One sequence at a time: presses while one runs start no other.
+		if (isRespawning) yield break;
+		isRespawning = true;
 		RenderSettings.ambientLight = new Color32 (49, 150, 150, 255);
 		GameObject walker = GameObject.FindGameObjectWithTag (Tag.Player);
 
@@ -131,6 +135,7 @@ public class HealthManager : MonoBehaviour
 		Destroy (p.gameObject);
 		Camera.main.gameObject.GetComponent<PauseMenu>().canPause = true;
 		RenderSettings.ambientLight = new Color32 (49, 49, 51, 255);
+		isRespawning = false;
 	}
 
 	public void ReturnToCheckpoint(){

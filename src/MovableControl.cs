@@ -43,6 +43,9 @@ public class MovableControl : MonoBehaviour {
 		transform.position = originPos;
 		transform.rotation = originRot;
 		GetComponent<Rigidbody>().constraints = originConst;
+		// A crate still falling or sliding is stopped, so it stays at its spawn pose.
+		GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
 		SetNeutral();
 	}
 	

@@ -104,6 +104,8 @@ public class YellowGun : MonoBehaviour {
 				sphereRes = false;
 
 				walker.useGravity = true;
+				// A sphere stopped but not yet set held the player still.
+				walker.canMove = true;
 				
 				cooldown = 0.0f;
 			}
@@ -135,5 +137,6 @@ public class YellowGun : MonoBehaviour {
 		// run.
 		walker = GameObject.FindGameObjectWithTag(Tag.Player).GetComponent<GravityWalker>();
 		walker.useGravity = true;
+		walker.canMove = true;
 	}
 }

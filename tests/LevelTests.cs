@@ -34,13 +34,15 @@ public class LevelTests : Play {
 		Assert.Contains ("sound: DamageFloor zap", heard);
 		Assert.False (Get<GravityWalker> ("Player").enabled);
 		Assert.False (Engine.Find ("PuzzleGun(Clone)").activeInHierarchy);
-		Run ("press Jump", "wait 3");
+		// Keys pressed while the respawn runs start no second one.
+		Run ("press Jump", "wait 1", "press Checkpoint", "wait 2");
 		Assert.Equal (checkpoint, Find ("Player").position);
 		Assert.Equal (new Vector3 (0, -9.81f, 0), Physics.gravity);
 		Assert.Equal (before, new[] { crate.position, lever.position, doors.position, puzzle.position });
 		Assert.True (Get<GravityWalker> ("Player").enabled);
 		Run ("wait 3");
 		Assert.True (Get<Gun> ("Gun").canShoot);
+		Assert.Single (heard.FindAll (l => l == "log: This guy is alive. :)"));
 	}
 
 	[Fact]
@@ -72,6 +74,10 @@ public class LevelTests : Play {
 		Assert.True (Get<GravityWalker> ("Player").useGravity);
 		Assert.True (Get<Rigidbody> ("Crate").useGravity);
 		Assert.False (Get<Light> ("Crate").enabled);
+		// Fire2 while Fire1 still holds a stopped sphere lets the player walk again.
+		Vector3 start = Find ("Player").position;
+		Run ("press Fire1", "wait 0.3", "hold Fire1", "wait 0.1", "press Fire2", "release Fire1", "axis Vertical 1", "wait 0.5", "axis Vertical 0");
+		Assert.True (Vector3.Distance (Find ("Player").position, start) > 1);
 	}
 
 	[Fact]

@@ -17,8 +17,11 @@ public class ObjectTests : Play {
 		Assert.Equal (Color.green, indicator.materials [1].color);
 		Assert.Equal (2000, Get<Rigidbody> ("Crate").mass);
 		Assert.Equal ("steel", Get<BoxCollider> ("Crate").material.name);
+		// A crate sliding under a turned gravity is put back at rest.
+		Physics.gravity = new Vector3 (0, 0, -9.81f);
 		Run ("press Checkpoint", "wait 3");
 		Assert.Equal (Color.yellow, indicator.materials [1].color);
+		Run ("wait 1");
 		Assert.Equal (52, Find ("Crate").position.z - 2 * Scenes.length, 2);
 	}
 
@@ -27,14 +30,19 @@ public class ObjectTests : Play {
 		Chapter (2);
 		Assert.Contains ("animation: BackDoor _doorOpen", heard);
 		Place (6, 30);
-		Run ("press Action", "wait 0.5", "press Action");
+		Run ("press Action", "wait 0.5", "press Action", "wait 0.1");
 		Assert.Equal (1, Count ("animation: Door _animDoorOpen"));
 		Assert.Equal (0, Count ("animation: Door _animDoorClose"));
-		Run ("wait 1", "press Action");
+		Run ("wait 1", "press Action", "wait 0.1");
 		Assert.Contains ("sound: Door door_open", heard);
 		Assert.Contains ("sound: Door door_close", heard);
+		// At 100 frames a second every other frame runs no physics step; a press on either is seen.
+		Engine.frameTime = 0.01f;
+		Run ("wait 1", "press Action", "wait 1", "press Action", "wait 1");
+		Assert.Equal (2, Count ("animation: Door _animDoorOpen"));
+		Assert.Equal (2, Count ("animation: Door _animDoorClose"));
 		Place (-6, 30);
-		Run ("press Action");
+		Run ("press Action", "wait 0.1");
 		Assert.Contains ("animation: LockedDoor _animDoorLocked", heard);
 		Assert.Contains ("sound: LockedDoor door_locked", heard);
 		Place (6, 38);

@@ -16,6 +16,7 @@ public abstract class Play : IDisposable {
 		File.Delete (prefs);
 		Engine.output = heard.Add;
 		Engine.quit = false;
+		Engine.frameTime = 0.02f;
 		RenderSettings.fog = false;
 		AudioListener.volume = 1;
 		Program.Start (prefs);

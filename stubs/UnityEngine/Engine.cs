@@ -12,8 +12,11 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		// One frame is 0.02 s of real time, so at time scale 1 it holds exactly one fixed step.
-		public const float frameTime = 0.02f;
+		// Physics runs in fixed steps of 0.02 s. A frame is 0.02 s of real time unless the host sets
+		// another length, so a frame can hold no fixed step or several, as in the engine.
+		public const float fixedStep = 0.02f;
+		public static float frameTime = 0.02f;
+		internal static bool inFixedStep;
 
 		// What a player would see and hear: logs, sounds, animations, loads and the quit.
 		public static Action<string> output = Console.WriteLine;
@@ -134,11 +137,13 @@ namespace UnityEngine
 			frameCount++;
 			StartPending ();
 			fixedTime += frameTime * Time.timeScale;
-			while (fixedTime >= frameTime - 1e-6) {
-				fixedTime -= frameTime;
+			inFixedStep = true;
+			while (fixedTime >= fixedStep - 1e-6) {
+				fixedTime -= fixedStep;
 				Call ("FixedUpdate");
-				Physics.Step (frameTime);
+				Physics.Step (fixedStep);
 			}
+			inFixedStep = false;
 			time += Time.deltaTime;
 			StartPending ();
 			Call ("Update");
@@ -181,7 +186,8 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float timeScale = 1f;
-		public static float deltaTime { get { return Engine.frameTime * timeScale; } }
+		// Inside a fixed step it is the step's length.
+		public static float deltaTime { get { return Engine.inFixedStep ? Engine.fixedStep : Engine.frameTime * timeScale; } }
 	}
 
 	public static class Application

@@ -14,7 +14,8 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity;
+		// Bodies keep an upright box, so angular velocity is held but turns nothing.
+		public Vector3 velocity, angularVelocity;
 		public float mass = 1f, angularDrag = 0.05f;
 		public bool useGravity = true, freezeRotation;
 		public RigidbodyConstraints constraints;
