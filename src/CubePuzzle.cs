@@ -1,18 +1,9 @@
 using UnityEngine;
 
-public class CubePuzzle : MonoBehaviour {
+public class CubePuzzle : RestorablePose {
 
-	Vector3 originPos;
-	Quaternion originRot;
-
-	void Start () {
-		originPos = transform.position;
-		originRot = transform.rotation;
-	}
-
-	public void RestoreOriginalPosition () {
-		transform.position = originPos;
-		transform.rotation = originRot;
+	public override void RestoreOriginalPosition () {
+		base.RestoreOriginalPosition ();
 		// The receptors under the puzzle turn back to yellow; nothing else restores them.
 		foreach (CubePuzzleReceptor r in GetComponentsInChildren<CubePuzzleReceptor> ()) {
 			r.Restore ();

@@ -1,18 +1,5 @@
 using UnityEngine;
 
-public class DoorController : MonoBehaviour {
-
-	Vector3 originPos;
-	Quaternion originRot;
-
-	void Start () {
-		// The pose at the scene's start is what a respawn puts back.
-		originPos = transform.position;
-		originRot = transform.rotation;
-	}
-
-	public void RestoreOriginalPosition () {
-		transform.position = originPos;
-		transform.rotation = originRot;
-	}
+// A respawn puts the doors back as the scene started them.
+public class DoorController : RestorablePose {
 }
