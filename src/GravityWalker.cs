@@ -160,7 +160,7 @@ public class GravityWalker : MonoBehaviour
 			// Standing progresses only when nothing is overhead, and hits on the player itself are
 			// ignored. While blocked, standing stays true and is retried every step.
 			if (Physics.SphereCast (transform.position, detectionRadius, LookTransform.up, out hit, detectionDistance)) {
-				if (hit.collider.gameObject.tag == "Player") {
+				if (hit.collider.gameObject.tag == Tag.Player) {
 					currentCrouchRatio = Mathf.SmoothDamp (currentCrouchRatio, 1f, ref crouchVelocity, transitionToCrouchSec);
 				}
 			} else {

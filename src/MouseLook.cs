@@ -57,8 +57,8 @@ public class MouseLook : MonoBehaviour
 			isInverted = false;
 		}
 
-		walker = GameObject.FindGameObjectWithTag ("Player").GetComponent<GravityWalker> ();
-		gunCamera = GameObject.FindGameObjectWithTag ("GunCamera").GetComponent<Camera> ();
+		walker = GameObject.FindGameObjectWithTag (Tag.Player).GetComponent<GravityWalker> ();
+		gunCamera = GameObject.FindGameObjectWithTag (Tag.GunCamera).GetComponent<Camera> ();
 	}
 
 	void Update ()
