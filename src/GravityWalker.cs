@@ -26,8 +26,8 @@ public class GravityWalker : MonoBehaviour
 	public float transitionToCrouchSec = 0.2f;
 	float currentCrouchRatio = 1f;
 	float crouchVelocity;
-	float originalLocalScaleY;
-	float crouchLocalScaleY;
+	float originalHeight;
+	float crouchHeight;
 	public float detectionDistance = 0.3f;
 	float detectionRadius;
 	[HideInInspector] public bool isClimbing = false;
@@ -39,9 +39,9 @@ public class GravityWalker : MonoBehaviour
 		DontDestroyOnLoad (transform.gameObject);
 		myCollider = GetComponent<CapsuleCollider> ();
 		currentCrouchRatio = 1f;
-		originalLocalScaleY = myCollider.height;
+		originalHeight = myCollider.height;
 		// Crouch height is fixed here, so changing crouchRatio later does nothing.
-		crouchLocalScaleY = myCollider.height * crouchRatio;
+		crouchHeight = myCollider.height * crouchRatio;
 		detectionRadius = GetComponent<CapsuleCollider> ().radius;
 	}
 
@@ -99,10 +99,10 @@ public class GravityWalker : MonoBehaviour
 			if (!isClimbing) {
 				// Both vectors are perpendicular to up, so looking up or down does not change
 				// walking speed.
-				Vector3 rightDirection = Vector3.Cross (transform.up, -LookTransform.right).normalized;
-				Vector3 forwardDirection = Vector3.Cross (transform.up, LookTransform.forward).normalized;
-				Vector3 TargetVelocity = (rightDirection * Input.GetAxis ("Vertical") +
-			                         forwardDirection * Input.GetAxis ("Horizontal")) * Velocity;
+				Vector3 forwardDirection = Vector3.Cross (transform.up, -LookTransform.right).normalized;
+				Vector3 rightDirection = Vector3.Cross (transform.up, LookTransform.forward).normalized;
+				Vector3 TargetVelocity = (forwardDirection * Input.GetAxis ("Vertical") +
+			                         rightDirection * Input.GetAxis ("Horizontal")) * Velocity;
 
 				//Get the Current Velocity in Local Space
 				Vector3 currentVelocity = transform.InverseTransformDirection (GetComponent<Rigidbody> ().velocity);
@@ -152,7 +152,7 @@ public class GravityWalker : MonoBehaviour
 			// The ratio goes from 1 (full height) to 0 (crouched) over about
 			// transitionToCrouchSec.
 			currentCrouchRatio = Mathf.SmoothDamp (currentCrouchRatio, 0f, ref crouchVelocity, transitionToCrouchSec);
-			myCollider.height = Mathf.Lerp (crouchLocalScaleY, originalLocalScaleY, currentCrouchRatio);
+			myCollider.height = Mathf.Lerp (crouchHeight, originalHeight, currentCrouchRatio);
 		}
 
 		if (standing) {
@@ -171,7 +171,7 @@ public class GravityWalker : MonoBehaviour
 				}
 			}
 
-			myCollider.height = Mathf.Lerp (crouchLocalScaleY, originalLocalScaleY, currentCrouchRatio);
+			myCollider.height = Mathf.Lerp (crouchHeight, originalHeight, currentCrouchRatio);
 		}
 			
 		jump = false;
