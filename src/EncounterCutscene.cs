@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System;
 using System.Globalization;
 
 public class EncounterCutscene : MonoBehaviour
@@ -74,7 +73,7 @@ public class EncounterCutscene : MonoBehaviour
 				yield return new WaitForSeconds (line.length);
 			} else {
 				// Invariant culture makes "1.5" parse the same whatever the machine's locale.
-				float wait = float.Parse (fileLines [i + 1], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+				float wait = float.Parse (fileLines [i + 1], CultureInfo.InvariantCulture.NumberFormat);
 				yield return new WaitForSeconds (wait);
 			}
 		}
@@ -109,7 +108,7 @@ public class EncounterCutscene : MonoBehaviour
 					SubtitleController.instance.ShowText (subtitle, line.length);
 				yield return new WaitForSeconds (line.length);
 			} else {
-				float wait = float.Parse (fileLines [i + 1], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+				float wait = float.Parse (fileLines [i + 1], CultureInfo.InvariantCulture.NumberFormat);
 				yield return new WaitForSeconds (wait);
 			}
 		}
