@@ -126,7 +126,6 @@ public class GameController : MonoBehaviour {
 		public void SpawnPlayer () {
 				// Reuses a player already in the scene, which can survive a scene load, and only
 				// instantiates when none is tagged.
-				player = null;
 				player = GameObject.FindGameObjectWithTag (Tag.Player);
 				if (player == null)
 						player = Instantiate (playerPrefab, spawnPoint.position, spawnPoint.rotation) as GameObject;
@@ -136,7 +135,6 @@ public class GameController : MonoBehaviour {
 				// player there.
 				SetPosition (spawnPoint.position, spawnPoint.rotation, mainCam.transform.rotation);
 
-				gun = null;
 				gun = GameObject.FindGameObjectWithTag (Tag.Gun);
 				// An existing tagged gun keeps its colours; levels are applied only to a freshly
 				// made gun.
