@@ -209,8 +209,7 @@ namespace UnityEngine
 				float enter = 0, exit = float.MaxValue;
 				bool inside = true;
 				for (int k = 0; k < 3; k++) {
-					float o = k == 0 ? origin.x : k == 1 ? origin.y : origin.z, v = k == 0 ? d.x : k == 1 ? d.y : d.z;
-					float lo = (k == 0 ? min.x : k == 1 ? min.y : min.z) - radius, hi = (k == 0 ? max.x : k == 1 ? max.y : max.z) + radius;
+					float o = origin [k], v = d [k], lo = min [k] - radius, hi = max [k] + radius;
 					inside &= o > lo && o < hi;
 					if (Math.Abs (v) < 1e-7f) {
 						if (o < lo || o > hi) exit = -1;
